@@ -22,10 +22,12 @@ public class PlayerSpawner : MonoBehaviour
         if (player == Player.Player1)
         {
             timerScript.tempP1 = spawnedPlayer;
+            timerScript.canvasP1.worldCamera = camera;
         }
         else
         {
             timerScript.tempP2 = spawnedPlayer;
+            timerScript.canvasP2.worldCamera = camera;
         }
 
         Debug.Log("Spawned " + player.ToString());
