@@ -84,7 +84,7 @@ public static class Program
             return;
         }
         Console.WriteLine(target.name + " position " + target.transform.position + " rotation " + target.transform.rotation);
-        Console.WriteLine("  children: " + string.Join(", ", target.transform.Cast<Transform>().Select(t => t.gameObject.name)));
+        Console.WriteLine("  children: " + string.Join(", ", target.transform.Cast<Transform>().Select(t => t.gameObject.name + " " + t.position)));
         foreach (Component component in target.GetComponents<Component>().Where(c => !(c is Transform)))
         {
             var fields = component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)

@@ -100,8 +100,8 @@ public static class Scenes
 
     /// <summary>
     /// Terreno Prova, seen from above with +z ahead: the players stand at x 0 and 4 facing the gear
-    /// spawners at z 3 (camera height), the switch on Player1's left, the door on Player2's right,
-    /// the crate behind Player2 and the TV hub further back.
+    /// spawners at z 3 (camera height), the crate and then the switch on Player1's left, the door on
+    /// Player2's right, a safe spot behind Player1 and the TV hub further back.
     /// </summary>
     static void Game()
     {
@@ -158,7 +158,7 @@ public static class Scenes
         var door = doorObject.AddComponent<InteractableDoor>();
         Set(door, "doorLocked", true);
 
-        var switchObject = Obj("Switch", null, -2.5f, 1.8f, 0);
+        var switchObject = Obj("Switch", null, -4, 1.8f, 0);
         Box(switchObject, 0.5f, 0.5f, 0.5f);
         var button = switchObject.AddComponent<InteractableSwitch>();
         button.colorOff = Color.red;
@@ -167,7 +167,7 @@ public static class Scenes
         button.colorChangingPart.AddComponent<Renderer>();
         ((SwitchToggleEvent)Field(button, "onToggle").GetValue(button)).AddListener(door.unlockDoor);
 
-        var crate = Obj("Crate", null, 4, 0.5f, -2);
+        var crate = Obj("Crate", null, -2, 0.5f, 0);
         Box(crate, 1, 1, 1);
         crate.AddComponent<Rigidbody>();
     }
@@ -210,7 +210,7 @@ public static class Scenes
 
         var interact = player.AddComponent<PlayerInteract>();
         interact.mask = Solid;
-        interact.rayRange = 3;
+        interact.rayRange = 4;
         var pickup = player.AddComponent<Pickup>();
         pickup.range = 3;
         pickup.mask = Solid;

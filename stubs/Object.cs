@@ -197,8 +197,6 @@ namespace UnityEngine
         }
 
         internal Transform Root() => parent == null ? this : parent.Root();
-
-        internal override Component Clone() => throw new InvalidOperationException("a Transform is copied with its object");
     }
 
     /// <summary>The engine's part that Unity keeps inside: the scene, the frame loop and messages.</summary>

@@ -281,10 +281,10 @@ public class JobTests
     [Fact]
     public void CrateIsPushedAndLooseGearsSpin()
     {
-        Play("Player2 Move 0 -1", "wait 1.5", "Player2 Move 0 0");
+        Play("Player1 Move -1 0", "wait 1", "Player1 Move 0 0");
         Vector3 crate = Position("Crate");
-        Assert.True(crate.z < -2.5f, "crate at " + crate);
-        Assert.Equal(4, crate.x);
+        Assert.True(crate.x < -2.5f, "crate at " + crate);
+        Assert.Equal(0, crate.z);
         Quaternion before = Gears()[0].transform.rotation;
         Do("wait 0.1");
         Assert.NotEqual(before.y, Gears()[0].transform.rotation.y);
