@@ -273,7 +273,7 @@ namespace UnityEngine
                 script.started = true;
                 Call(script, "Start");
             }
-            foreach (MonoBehaviour script in Scripts().Where(s => s.enabled && s.started && !s.destroyed))
+            foreach (MonoBehaviour script in Scripts().Where(s => s.enabled && s.started))
             {
                 Call(script, "Update");
             }
