@@ -29,14 +29,14 @@ public class InteractableDoor : InteractableObject
         if (!doorLocked)
         {
             // JointMotor is a struct, so it has to be copied, changed and then assigned back.
-            JointMotor temp = doorHinge.motor;
-            temp.targetVelocity *= -1;
-            doorHinge.motor = temp;
+            JointMotor motor = doorHinge.motor;
+            motor.targetVelocity *= -1;
+            doorHinge.motor = motor;
         }
     }
 
-    public void unlockDoor(bool lockDoor)
+    public void unlockDoor(bool unlock)
     {
-        doorLocked = !lockDoor;
+        doorLocked = !unlock;
     }
 }
