@@ -10,7 +10,7 @@ public class ActivateAllDisplays : MonoBehaviour
         Debug.Log("displays connected: " + Display.displays.Length);
         for (int i = 1; i < Display.displays.Length && i < 2; ++i)
         {
-            Display.displays[1].Activate();
+            Display.displays[i].Activate();
         }
     }
 
