@@ -10,8 +10,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each job of the plan through the example's scenes and typed commands.</summary>
-public class JobTests
+/// <summary>The game played through the example's scenes and typed commands.</summary>
+public class GameTests
 {
     static string Run(bool fresh, string[] lines)
     {
